@@ -1,0 +1,21 @@
+// Stands in for the Unity engine, which can't be had here: its events. Only the members that the
+// scripts and the example call; listeners run in the order they were added.
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    public class UnityEvent
+    {
+        private UnityAction calls;
+        public void AddListener(UnityAction call) { calls += call; }
+        public void Invoke() { calls?.Invoke(); }
+    }
+
+    public class UnityEvent<T0>
+    {
+        private UnityAction<T0> calls;
+        public void AddListener(UnityAction<T0> call) { calls += call; }
+        public void Invoke(T0 arg0) { calls?.Invoke(arg0); }
+    }
+}
