@@ -64,6 +64,9 @@ public class BallController : MonoBehaviour
     public void resetToOriginalPosition()
     {
         transform.position = originalPos;
+        // The destroyed platforms of the last round must not be paired again.
+        plattforms.Clear();
+        isJumping = false;
     }
 
     private void doJump()
@@ -71,7 +74,7 @@ public class BallController : MonoBehaviour
         startJumpTime += Time.deltaTime;
         // Parabolic arc over jump time T = spawnTimeCooldown * jumpLengthFactor, zero at both
         // ends; T grows with the gap and shrinks as speed rises.
-        float additionalHeight = gravity * (Mathf.Pow(plattformSpawner.spawnTimeCooldown * jumpLengthFactor,2) + Mathf.Pow(startJumpTime - plattformSpawner.spawnTimeCooldown * jumpLengthFactor,2))/2;
+        float additionalHeight = gravity * (Mathf.Pow(plattformSpawner.spawnTimeCooldown * jumpLengthFactor/2,2) - Mathf.Pow(startJumpTime - plattformSpawner.spawnTimeCooldown * jumpLengthFactor/2,2))/2;
         transform.position = new Vector3(0,height + additionalHeight,0) + Vector3.Lerp(currentPlattform.position,nextPlattform.position,startJumpTime/(plattformSpawner.spawnTimeCooldown * jumpLengthFactor));
         
         // Landing is tied to T so a jump lasts a fixed share of the spawn interval.

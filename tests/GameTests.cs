@@ -107,6 +107,22 @@ public class GameTests
     }
 
     [Fact]
+    public void JumpArcRisesFromAndReturnsToThePlattform()
+    {
+        var heights = new List<float>();
+        scene.swipe.GetComponent<SwipeTest>().eve.AddListener(() => heights.Add(scene.ball.transform.position.y));
+        var swipe = toward(startRound());
+        heights.Clear();
+        scene.Run(swipe);
+        scene.Run("wait 10");
+        var jump = heights.SkipWhile(h => h == 0.5f).ToList();
+        // Flight time T is half a spawn interval, 0.1 s at the start, so the peak is gravity * T^2 / 8.
+        Assert.InRange(jump.Max(), 0.505f, 0.5125f);
+        Assert.True(jump[0] < jump.Max());
+        Assert.Equal(0.5f, heights.Last());
+    }
+
+    [Fact]
     public void WrongSwipeEndsTheRoundAndTheBestIsKeptShownAndReset()
     {
         scene.Run("reset");
@@ -122,6 +138,24 @@ public class GameTests
         Assert.Equal("1", nextStart.bestLabel);
         nextStart.Run("reset");
         Assert.Equal("0", nextStart.bestLabel);
+    }
+
+    [Fact]
+    public void EachRoundAfterALossStartsOnItsFirstPlattform()
+    {
+        // Lost in the middle of a jump, with platforms still queued.
+        scene.Run(toward(startRound(), 130));
+        scene.Run(wrongSwipe);
+        Assert.Equal(GameManager.GameState.InMenu, scene.gameManager.gameState);
+        for (int round = 0; round < 2; round++)
+        {
+            startRound();
+            Assert.Equal(GameManager.GameState.InGame, scene.gameManager.gameState);
+            Assert.Equal("0", scene.scoreLabel);
+            Assert.Equal(live[0].position.x, scene.ball.transform.position.x);
+            Assert.Equal(live[0].position.z, scene.ball.transform.position.z);
+            scene.Run(wrongSwipe);
+        }
     }
 
     [Fact]
