@@ -88,8 +88,8 @@ public class BallController : MonoBehaviour
     {
         isJumping = false;
         currentPlattform = nextPlattform;
-        // Throws if the queue is empty, so the spawner must have produced another platform within
-        // the jump time.
+        // Throws if the queue is empty, so startJump waits until the spawner has queued the platform
+        // after the next.
         nextPlattform = plattforms.Dequeue();
         OnJumpPerformed.Invoke();
     }
@@ -102,7 +102,8 @@ public class BallController : MonoBehaviour
 
     private void checkInput(Swipe.Direction direction)
     {
-        if(gameManager.gameState!=GameManager.GameState.InGame) {return;}
+        // Ignored until the ball stands on its first platform with the next known, and during a jump.
+        if(gameManager.gameState!=GameManager.GameState.InGame || nextPlattform == null || isJumping) {return;}
         // Only the sign of the x offset matters; diagonal up-left or up-right swipes count as well
         // as pure left or right.
         float nextToCurrent = nextPlattform.position.x - currentPlattform.position.x;
@@ -130,6 +131,7 @@ public class BallController : MonoBehaviour
     private float startJumpTime;
     private void startJump()
     {
+        if (plattforms.Count == 0) {return;}
         startJumpTime = 0;
         isJumping = true;
     }

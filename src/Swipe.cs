@@ -16,8 +16,8 @@ public class Swipe : MonoBehaviour
         Left = 1 << 3,
     }
     /// <summary>
-    /// Minimum drag length in pixels before a swipe fires; each axis then needs 20 percent of it,
-    /// e.g. 25 pixels for 125.
+    /// Minimum drag length in pixels before a swipe fires; each axis then needs directionThreshold of
+    /// it, e.g. 25 pixels for 125 at 0.2.
     /// </summary>
     [SerializeField] private int deadzone = 125;
     [SerializeField][Range(0,1)]private float directionThreshold = 0.2f;
@@ -63,13 +63,13 @@ public class Swipe : MonoBehaviour
             float y = swipeDelta.y;
             // Both axes can be set, e.g. Up | Right for a diagonal drag.
             direction = Direction.None;
-            if (x < -deadzone * 0.2)
+            if (x < -deadzone * directionThreshold)
                 direction |= Direction.Left;
-            else if (x > deadzone * 0.2)
+            else if (x > deadzone * directionThreshold)
                 direction |= Direction.Right;
-            if (y < -deadzone * 0.2)
+            if (y < -deadzone * directionThreshold)
                 direction |= Direction.Down;
-            else if (y > deadzone * 0.2)
+            else if (y > deadzone * directionThreshold)
                 direction |= Direction.Up;
             
              OnTouchEnd?.Invoke(direction);

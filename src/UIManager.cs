@@ -46,6 +46,7 @@ public class UIManager : MonoBehaviour
         startPos = menu.localPosition;
         endPos = Vector3.zero + originalPos;
         isLerping = true;
+        currentLerpTime = 0;
         game.gameObject.SetActive(false);
     }
 
@@ -55,6 +56,7 @@ public class UIManager : MonoBehaviour
         // Exits two screen heights upward while the game panel is shown.
         endPos = new Vector3(0,2*Screen.height,0) + originalPos;
         isLerping = true;
+        currentLerpTime = 0;
         game.gameObject.SetActive(true);
     }
 
@@ -64,6 +66,7 @@ public class UIManager : MonoBehaviour
         // Shifts the menu left by the settings panel's x offset so settings comes into view.
         endPos = new Vector3(-settings.localPosition.x,0,0) + originalPos;
         isLerping = true;
+        currentLerpTime = 0;
     }
 
     public void closeSettings()
@@ -71,6 +74,7 @@ public class UIManager : MonoBehaviour
         startPos = menu.localPosition;
         endPos = Vector3.zero + originalPos;
         isLerping = true;
+        currentLerpTime = 0;
     }
 
 

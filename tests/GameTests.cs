@@ -40,12 +40,31 @@ public class GameTests
         return fired.ToArray();
     }
 
+    // Runs the commands; returns what the engine logged as errors, such as an exception thrown in a frame.
+    private string errors(params string[] commands)
+    {
+        var console = Console.Error;
+        var written = new StringWriter();
+        Console.SetError(written);
+        foreach (var command in commands) { scene.Run(command); }
+        Console.SetError(console);
+        return written.ToString();
+    }
+
+    // A long swipe, fired on its second frame, toward the platform after the one the ball stands on.
+    private string towardNext()
+    {
+        var plattforms = live;
+        var on = plattforms.IndexOf(plattforms.OrderBy(p => Math.Abs(p.position.z - scene.ball.transform.position.z)).First());
+        return toward(plattforms[on + 1].position.x - plattforms[on].position.x, 600);
+    }
+
     [Fact]
     public void RoundStartSlidesTheMenuAwayAndShowsTheGame()
     {
         Assert.False(scene.game.gameObject.activeSelf);
         scene.Run("play");
-        scene.Run("wait 60");
+        scene.Run("wait 61");
         Assert.Equal(GameManager.GameState.InGame, scene.gameManager.gameState);
         Assert.Equal(2 * 1920f, scene.menu.localPosition.y);
         Assert.True(scene.game.gameObject.activeSelf);
@@ -99,6 +118,30 @@ public class GameTests
     }
 
     [Fact]
+    public void SwipesBeforeThePlattformsOrDuringAJumpAreIgnored()
+    {
+        Assert.Empty(errors("play", wrongSwipe));
+        scene.Run("wait 60");
+        var side = live[1].position.x - live[0].position.x;
+        Assert.Empty(errors(toward(side, 130), wrongSwipe, "wait 10"));
+        Assert.Equal(GameManager.GameState.InGame, scene.gameManager.gameState);
+        Assert.Equal("1", scene.scoreLabel);
+    }
+
+    [Fact]
+    public void SwipingAsFastAsThePlattformsComeKeepsTheRoundGoing()
+    {
+        scene.Run("play");
+        scene.Run("wait 25");
+        for (int i = 0; i < 6; i++)
+        {
+            Assert.Empty(errors(towardNext(), "wait 4"));
+        }
+        Assert.Equal(GameManager.GameState.InGame, scene.gameManager.gameState);
+        Assert.NotEqual("0", scene.scoreLabel);
+    }
+
+    [Fact]
     public void DiagonalUpSwipeCountsAsItsSide()
     {
         scene.Run(toward(startRound(), 300, 300));
@@ -143,9 +186,11 @@ public class GameTests
     [Fact]
     public void EachRoundAfterALossStartsOnItsFirstPlattform()
     {
-        // Lost in the middle of a jump, with platforms still queued.
-        scene.Run(toward(startRound(), 130));
-        scene.Run(wrongSwipe);
+        // Lost in the middle of a jump, as the platform it left passes the player, with platforms still queued.
+        var side = startRound();
+        var first = live[0];
+        while (first.position.z > 0.45f) { scene.Run("wait 1"); }
+        scene.Run(toward(side, 600));
         Assert.Equal(GameManager.GameState.InMenu, scene.gameManager.gameState);
         for (int round = 0; round < 2; round++)
         {
