@@ -13,7 +13,7 @@ public class SwipeTest : MonoBehaviour
     {
         // Direction is cleared at the start of Swipe.Update, so it is nonzero only in the frame
         // the swipe fired.
-        if(swipe.getDirection != 0)
+        if(swipe.getDirection != Swipe.Direction.None)
         {
             Debug.Log(swipe.getDirection);
         }
