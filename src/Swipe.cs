@@ -25,7 +25,7 @@ public class Swipe : MonoBehaviour
     private bool isDragging = false;
     public static Swipe instance;
     public event Action<Direction> OnTouchEnd;
-    private bool tab;
+    private bool tap;
     private Direction direction;
     public Direction getDirection {get { return direction;} }
     
@@ -37,7 +37,7 @@ public class Swipe : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        tab = false;
+        tap = false;
         direction = Direction.None;
         
         standAloneInput();
@@ -87,7 +87,7 @@ public class Swipe : MonoBehaviour
             if(Input.touches[0].phase == TouchPhase.Began )
             {
                 isDragging = true;
-                tab = true;
+                tap = true;
                 startTouch = Input.touches[0].position;
             }
             else if(Input.touches[0].phase == TouchPhase.Canceled || Input.touches[0].phase == TouchPhase.Ended)
@@ -102,7 +102,7 @@ public class Swipe : MonoBehaviour
         if(Input.GetMouseButtonDown(0))
         {
             startTouch = Input.mousePosition;
-            tab = true;
+            tap = true;
             isDragging = true;
         }
 
